@@ -46,7 +46,7 @@ public class AIPanda : MonoBehaviour {
 		gp.ai_bears.Add(this);
 
 		navAgt = gameObject.GetComponent<NavMeshAgent>();
-		if(gp.levelType == LevelType.DIRT){
+		if(gp.levelType == GamePlay.LevelType.dirt){
 			trail.GetComponent<Renderer>().material = dirt_mat;
 		}
 		else{

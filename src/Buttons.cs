@@ -195,7 +195,7 @@ public class Buttons : MonoBehaviour
 			GameObject.Find("GUI_Camera").GetComponent<GamePlay>().Pause();
 			break;
 		case buttonType.jump:
-			GameObject.Find("Player").GetComponent<Character_Controller>().buttonJump = true;
+			GameObject.Find("Panda_prefab").GetComponent<CharaterController>().buttonJump = true;
 			break;
 		case buttonType.level:
 			mainMenu.LevelSelected(levelNum);

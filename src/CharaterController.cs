@@ -78,6 +78,7 @@ public class CharaterController : MonoBehaviour {
 	public GameObject stars;
 
 	private bool jumping;
+	public bool buttonJump;
 
 	public Transform moveSpot;
 	public float speedJoy = 50;
@@ -182,6 +183,13 @@ public class CharaterController : MonoBehaviour {
 
 	void Update () {
 	
+		if (buttonJump && !jumping) {
+			panda.GetComponent<Rigidbody> ().AddForce (Vector3.up * jumpForce);
+			jumping = true;
+			anim.SetBool ("Jump", true);
+		}
+		buttonJump = false;
+
 		if (touchMove) {
 			TouchMovement();
 		}
