@@ -25,6 +25,7 @@ public class BoatArea : MonoBehaviour
 	public void StartBoat()
 	{
 		KongregateController.instance.FoundBoat();
+		canUse = false;
 		dummy.SetActive(false);
 		plane.SetActive(true);
 		planeCam.SetActive(true);

@@ -25,6 +25,7 @@ public class CarArea : MonoBehaviour
 	public void StartBoat()
 	{
 		KongregateController.instance.FoundCar();
+		canUse = false;
 		dummy.SetActive(false);
 		plane.SetActive(true);
 		planeCam.SetActive(true);

@@ -40,7 +40,8 @@ namespace UnityEngine
 		/// <summary>Empties the world: objects, waits, time, input and the loaded scene.</summary>
 		public static void Clear()
 		{
-			objects.Clear(); routines.Clear(); later.Clear(); doomed.Clear();
+			foreach (GameObject g in objects.ToList()) DestroyNow(g);
+			routines.Clear(); later.Clear(); doomed.Clear();
 			Physics.touching.Clear();
 			time = 0; loaded = pendingLoad = -1;
 			Input.Clear();

@@ -39,7 +39,7 @@ namespace UnityEngine
 			velocity = velocity / (1 + drag * Time.deltaTime);
 			Vector3 from = transform.position, to = from + velocity * Time.deltaTime;
 			Collider c = GetComponent<Collider>();
-			if (c != null && c.live && velocity.y <= 0)
+			if (c != null && !c.destroyed && c.gameObject.activeInHierarchy && velocity.y <= 0)
 			{
 				// A falling body comes to rest on top of a collider that no body moves.
 				float half = c.size.y / 2;
