@@ -195,7 +195,7 @@ public class GamePlay : MonoBehaviour {
 					
 				// The Tag game time
 			} else if (gameType == GameType.tag) {
-				if (!bear.it && !paused) {
+				if (gameStarted && !bear.it && !paused) {
 					// The tag timer counts the time the player is not "it", and that time later
 					// pays out as food.
 					tagTimer += Time.deltaTime;
