@@ -56,7 +56,7 @@ public class LevelTests : Play
 		Assert.Equal(won.ToString(), Secure("Total_Food"));
 	}
 
-	// Expected 5 food for ~26 s not "it"; the tag timer also runs during the 6.5 s intro.
+	// About 26 s not "it" after the start pays 5 food.
 	[Fact]
 	public void TagPassesItStunsAiThenChasesAndPaysTimeNotIt()
 	{
