@@ -80,7 +80,7 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		public Vector3 point;
-		public Collider thisCollider, otherCollider;
+		public Collider otherCollider;
 	}
 
 	public class Collision
@@ -88,7 +88,6 @@ namespace UnityEngine
 		public Collider collider;
 		public ContactPoint[] contacts;
 		public Transform transform => collider.transform;
-		public GameObject gameObject => collider.gameObject;
 	}
 
 	public static class Physics
@@ -163,14 +162,14 @@ namespace UnityEngine
 				else
 				{
 					Vector3 point = (a.transform.position + b.transform.position) / 2;
-					Engine.Send(a.gameObject, "OnCollisionEnter", Hit(a, b, point));
-					Engine.Send(b.gameObject, "OnCollisionEnter", Hit(b, a, point));
+					Engine.Send(a.gameObject, "OnCollisionEnter", Hit(b, point));
+					Engine.Send(b.gameObject, "OnCollisionEnter", Hit(a, point));
 				}
 			}
 		}
 
-		static Collision Hit(Collider self, Collider other, Vector3 point) =>
-			new Collision { collider = other, contacts = new[] { new ContactPoint { point = point, thisCollider = self, otherCollider = other } } };
+		static Collision Hit(Collider other, Vector3 point) =>
+			new Collision { collider = other, contacts = new[] { new ContactPoint { point = point, otherCollider = other } } };
 
 		static bool Touch(Collider a, Collider b)
 		{
