@@ -69,14 +69,10 @@ public static class Commands {
 		Engine.Step();
 	}
 
-	// "w", "wd" (one key per letter) or a key's name such as "space"
+	// "w", "wd": one key per letter
 	static List<KeyCode> Keys(string s){
 		List<KeyCode> l = new List<KeyCode>();
 		KeyCode k;
-		if(s.Length > 1 && char.IsLetter(s[0]) && Enum.TryParse(s, true, out k)){
-			l.Add(k);
-			return l;
-		}
 		foreach(char c in s){
 			if(!char.IsLetter(c) || !Enum.TryParse(c.ToString(), true, out k)) return null;
 			l.Add(k);

@@ -255,7 +255,7 @@ namespace UnityEngine
 		public static string GetString(string key) => values.TryGetValue(key, out object v) && v is string s ? s : "";
 	}
 
-	public enum KeyCode { None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Space, Mouse0 }
+	public enum KeyCode { None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Mouse0 }
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
