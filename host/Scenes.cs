@@ -471,7 +471,8 @@ public static class Scenes {
 		Pick("car_carrot", PickUp.type.carrot, V(13, 0.5f, -5));
 
 		Slide sl = Trig("Slide", null, V(6, 1, 6), V(2, 2, 2)).AddComponent<Slide>();
-		sl.isSlide = true;
+		sl.isSlide = !snow;
+		sl.isTrain = snow;
 		sl.slideCar = Show("slide_car", T("slide_car"), V(6, 0.5f, 9)).transform;
 		sl.seat = O("seat", V(6, 1, 9), sl.slideCar).transform;
 		sl.seat.gameObject.AddComponent<AudioSource>();

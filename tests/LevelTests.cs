@@ -254,6 +254,7 @@ public class LevelTests : Play
 		Assert.Equal(Pos("slide_exit"), Pos("Panda_prefab"));
 		Assert.Equal(new Vector3(6, 0.5f, 9), Pos("slide_car"));
 		Assert.False(Anim("OnSlide"));
+		Assert.Contains("page call: kongregate.stats.submit(\"Find The Slide\", 1)", output.ToString());
 	}
 
 	[Fact]
