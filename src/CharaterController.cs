@@ -205,12 +205,12 @@ public class CharaterController : MonoBehaviour {
 				
 				if (Input.GetKey (KeyCode.A))
 				{
-					v_d.x = 1;
+					v_d.x = -1;
 				}
 				
 				if (Input.GetKey (KeyCode.S))
 				{
-					v_d.y = 1;
+					v_d.y = -1;
 				}
 				
 				if (Input.GetKey (KeyCode.D))
@@ -269,12 +269,12 @@ public class CharaterController : MonoBehaviour {
 		
 		if (Input.GetKey (KeyCode.A))
 		{
-			moveDir.x = 1;
+			moveDir.x = -1;
 		}
 		
 		if (Input.GetKey (KeyCode.S))
 		{
-			moveDir.y = 1;
+			moveDir.y = -1;
 		}
 		
 		if (Input.GetKey (KeyCode.D))
@@ -296,10 +296,10 @@ public class CharaterController : MonoBehaviour {
 
 
 		GetComponent<Rigidbody> ().AddForce (moveDir.y * speedJoy * transform.forward);
-		GetComponent<Rigidbody> ().AddForce (moveDir.x * speedJoy * transform.forward);
+		GetComponent<Rigidbody> ().AddForce (moveDir.x * speedJoy * transform.right);
 		if (!Mathf.Approximately (moveDir.y, 0f) || !Mathf.Approximately (moveDir.x, 0f)) {
 			Vector3 angles = transform.rotation.eulerAngles;
-			float target = transform.rotation.eulerAngles.y;
+			float target = transform.rotation.eulerAngles.y + Mathf.Atan2 (moveDir.x, moveDir.y) * Mathf.Rad2Deg;
 			
 			float angle = Mathf.SmoothDampAngle (angles.y, target, ref yVelocity, rotationDamping);
 			
@@ -374,6 +374,7 @@ public class CharaterController : MonoBehaviour {
          			if (hit.transform.gameObject.tag == "Ground" && canMove) {
 							movePos = hit.point;
 							navAgent.SetDestination (hit.point);
+							navAgent.Resume ();
 							ChangeState(State.running);
 							
 							

@@ -159,6 +159,7 @@ namespace UnityEngine
 
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 forward => rotation * Vector3.forward;
+		public Vector3 right => rotation * new Vector3(1, 0, 0);
 
 		public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
 		public void Rotate(Vector3 eulers, Space relativeTo)

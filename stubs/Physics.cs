@@ -54,16 +54,17 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Walks straight toward its destination at its own height, facing its way.</summary>
+	/// <summary>Walks straight toward its destination at its own height, facing its way; once
+	/// stopped, it stands until Resume, as a new destination does not restart it.</summary>
 	public class NavMeshAgent : Behaviour
 	{
 		public float speed = 3.5f;
 		public Vector3 destination;
-		bool going;
+		bool going, stopped;
 
 		public bool SetDestination(Vector3 target) { destination = target; going = true; return true; }
-		public void Stop() { going = false; }
-		public void Resume() { going = true; }
+		public void Stop() { stopped = true; }
+		public void Resume() { stopped = false; }
 		public void Warp(Vector3 position) { transform.position = position; destination = position; }
 
 		internal void Walk()
@@ -71,7 +72,7 @@ namespace UnityEngine
 			Vector3 p = transform.position, d = destination - p;
 			d.y = 0;
 			float dist = d.magnitude;
-			if (!going || dist < 1e-4f) return;
+			if (!going || stopped || dist < 1e-4f) return;
 			transform.position = p + d / dist * Math.Min(dist, speed * Time.deltaTime);
 			transform.rotation = Quaternion.LookRotation(d);
 		}

@@ -144,6 +144,8 @@ namespace UnityEngine
 	{
 		public static float Floor(float f) => (float)Math.Floor(f);
 		public static float Cos(float f) => (float)Math.Cos(f);
+		public const float Rad2Deg = (float)(180 / Math.PI);
+		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0, 1);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
