@@ -590,6 +590,7 @@ public class GamePlay : MonoBehaviour {
 					Destroy (ai_bears [i].gameObject);
 				}	
 			}
+			ai_bears.Clear ();
 			break;
 		case GameType.race:
 			// Race mode turns off LevelTimer, so the day clock can never end a race. Only RaceOver
@@ -613,6 +614,7 @@ public class GamePlay : MonoBehaviour {
 			for (int i = 0; i < ai_bears.Count; i++) {
 				Destroy (ai_bears [i].gameObject);
 			}
+			ai_bears.Clear ();
 
 			break;
 		case GameType.tag:

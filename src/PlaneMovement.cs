@@ -86,7 +86,8 @@ public class PlaneMovement : MonoBehaviour
         if (canCrash )
         {
             transform.position = startPos; transform.eulerAngles = startRot;
-            StartCoroutine(CrashDelay());
+            // Run on the bear, which stays active, so that ending the flight does not halt the cooldown.
+            theBear.StartCoroutine(CrashDelay());
         }
     }
 

@@ -105,6 +105,8 @@ public class LevelTests : Play
 	{
 		ToLevel("collect");
 		LevelTimer clock = Get<LevelTimer>("GUI_Camera");
+		// collect mode removes the AI pandas, and pausing must not reach them
+		Assert.Empty(Gp.ai_bears);
 		Do("key w 0.6", "click pause", "wait 1.2");
 		Assert.True(Gp.paused);
 		Near(Pos("PauseScreen"), new Vector3(0, 1000, 9));
@@ -149,6 +151,9 @@ public class LevelTests : Play
 		Do("wait 3");
 		Near(Pos("Panda_prefab"), new Vector3(to.x, 0.5f, to.z));
 		Assert.False(Anim("Run"));
+		// a click after the panda has stopped on arrival walks it again
+		Do("click slide_exit", "wait 3");
+		Assert.True(Pos("Panda_prefab").x > 9);
 	}
 
 	[Fact]
@@ -210,6 +215,9 @@ public class LevelTests : Play
 		Assert.Null(Find("PlaneCam"));
 		Assert.NotNull(Find("Plane_dummy"));
 		Assert.True(Get<Camera>("Main Camera").enabled);
+		// left within 3 s of the crash: the next flight still starts from the start pose
+		Do("key sd 1.4", "wait 5", "key wa 1.4", "wait 1.2");
+		Assert.True(Pos("Plane").x < -21);
 	}
 
 	[Fact]
