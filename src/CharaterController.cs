@@ -241,10 +241,6 @@ public class CharaterController : MonoBehaviour {
 		var dir = tPos - transform.position;
 		var rotation = Quaternion.LookRotation(dir);
 		transform.rotation = Quaternion.Slerp(transform.rotation, rotation, 8 * Time.deltaTime);
-		
-		Vector3 targetDir = tPos - transform.position;
-		
-		float angle1 = Vector3.Angle(targetDir, transform.forward);
 	}
 
 

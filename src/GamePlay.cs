@@ -224,7 +224,7 @@ public class GamePlay : MonoBehaviour {
 			// food.
 			RaceOver (true);
 		} else if (pt == RacePoints.PointType.point) {
-			raceTimer += (float)(t);
+			raceTimer += t;
 			curRacePoint += 1;
 			CyclePoints ();
 			ChangeNumbers (racePointsCurrents, curRacePoint, false);

@@ -52,9 +52,7 @@ public class SecurePlayerPrefs
     public static bool HasKey(string key)
     {
         string prefKey = GenerateMD5(key);
-        bool bHasKey = PlayerPrefs.HasKey(prefKey);
-
-        return bHasKey;
+        return PlayerPrefs.HasKey(prefKey);
     }
 
     static string GenerateMD5(string text)
